@@ -36,16 +36,19 @@ public class PauseMenu : MonoBehaviour
 
         if(nm==2)
         {
+            Time.timeScale = 1;
             SceneManager.LoadScene(2);
         }
 
         if(nm==3)
         {
+            Time.timeScale = 1;
             SceneManager.LoadScene(0);
         }
 
         if(nm==4)
         {
+            Time.timeScale = 1;
             SceneManager.LoadScene(1);
         }
     }

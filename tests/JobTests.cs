@@ -279,9 +279,10 @@ public class JobTests : IDisposable {
 		Assert.Equal (1, Time.timeScale);
 		Level first = game.level;
 		P.HP = 50;
-		Run ("menu 2");
+		Run ("menu 0", "menu 2");
 		Assert.NotSame (first, game.level);
 		Assert.Equal (100, P.HP);
+		Assert.Equal (1, Time.timeScale);
 		Run ("menu 3");
 		Assert.Null (game.level);
 		game = new Game ();
