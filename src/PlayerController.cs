@@ -543,10 +543,12 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Consumed in LateUpdate to release lock-on.
+	/// Kept only while locked on; consumed in LateUpdate to release lock-on.
 	/// </summary>
 	public void ClickDownRightJoysik(){
-		ClickJoyRight = 1;
+		if (AutoNavodka == 1) {
+			ClickJoyRight = 1;
+		}
 
 	}
 

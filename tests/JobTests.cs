@@ -187,6 +187,8 @@ public class JobTests : IDisposable {
 		Target.transform.position = new Vector3 (10, 0, 20);
 		Run ("wait 0.02");
 		Assert.Equal (0, P.AutoNavodka);
+		// A press with nothing locked is not kept for the next lock.
+		Run ("unlock");
 		Target.transform.position = new Vector3 (2, 0, 20);
 		Run ("wait 0.02");
 		Assert.Equal (1, P.AutoNavodka);
