@@ -29,8 +29,8 @@ public class bl_OnScreenIcon : MonoBehaviour
 		// canvas gives 600.
 		Vector2 result = new Vector2((((float)position.x * m_canvas.pixelRect.width)), (m_canvas.pixelRect.height * 1) - (((float)position.y * m_canvas.pixelRect.height)));
 		float clampOffset = 12f;
-		result.x = Mathf.Clamp(result.x, (clampOffset), m_canvas.pixelRect.width + (clampOffset));
-		result.y = Mathf.Clamp(result.y, (clampOffset), m_canvas.pixelRect.height + (clampOffset));
+		result.x = Mathf.Clamp(result.x, (clampOffset), m_canvas.pixelRect.width - (clampOffset));
+		result.y = Mathf.Clamp(result.y, (clampOffset), m_canvas.pixelRect.height - (clampOffset));
 		if (!useUgui)
 		{
 			GUI.color = m_color;

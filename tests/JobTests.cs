@@ -335,6 +335,12 @@ public class JobTests : IDisposable {
 		Rect at = Host.drawn.Single (d => d.Item2 == icon.m_icon).Item1;
 		Assert.Equal (392, at.x, 1);
 		Assert.True (at.y > 292);
+		// Off the right and bottom edges the icon stays 12 px inside the 800 x 600 screen.
+		Run ("unlock");
+		Target.transform.position = new Vector3 (30, -30, 20);
+		Run ("wait 0.02");
+		at = Host.drawn.Single (d => d.Item2 == icon.m_icon).Item1;
+		Assert.Equal (new Vector2 (780, 580), new Vector2 (at.x, at.y));
 		Target.transform.position = new Vector3 (0, 0, -5);
 		Run ("wait 0.02");
 		Assert.DoesNotContain (Host.drawn, d => d.Item2 == icon.m_icon);
