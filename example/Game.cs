@@ -87,7 +87,7 @@ public class Game {
 			s += ", nearest " + near.gameObject.name + " " + Round (Vector3.Distance (near.transform.position, p.transform.position)) + " m HP " + near.HP;
 		if (p.TextHeadShot.GetComponent<Animation> ().isPlaying)
 			s += " | " + p.TextHeadShot.text;
-		s += " | flashes " + new[] { p.MusFlashPist1, p.MusFlashPist2, p.MusFlashM161, p.MusFlashM162 }.Count (f => f.enabled)
+		s += " | flashes " + new[] { p.MusFlashPist1, p.MusFlashPist2, p.MusFlashM161, p.MusFlashM162 }.Count (f => f.enabled && f.gameObject.activeInHierarchy)
 			+ " | blood " + Host.objects.Count (o => o.GetComponent<DestroyBlood> ())
 			+ " | flying " + Host.objects.Count (o => (o.GetComponent<Shiriken> () || o.GetComponent<Strela> ()) && o.transform.parent == null);
 		if (p.DeadBlood.isPlaying)

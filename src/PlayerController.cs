@@ -257,7 +257,7 @@ public class PlayerController : MonoBehaviour {
 
 				// Yaw speed is proportional to knob offset and frame time, so turn rate does not
 				// depend on frame rate.
-				transform.rotation = Quaternion.Euler (transform.rotation.x, transform.eulerAngles.y + ImageJoyLeft.GetComponent<RectTransform> ().anchoredPosition.x * SpeedRotat * Time.deltaTime, transform.rotation.z);
+				transform.rotation = Quaternion.Euler (transform.eulerAngles.x, transform.eulerAngles.y + ImageJoyLeft.GetComponent<RectTransform> ().anchoredPosition.x * SpeedRotat * Time.deltaTime, transform.eulerAngles.z);
 
 					
 				}
@@ -530,6 +530,7 @@ public class PlayerController : MonoBehaviour {
 			M16.SetActive (true);
 		}
 
+		ShotFireStop ();
 		TypeGun = gunnn;
 		ImageGuns.SetActive (false);
 	}

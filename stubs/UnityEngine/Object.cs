@@ -59,7 +59,7 @@ namespace UnityEngine {
 			Host.objects.Add (this);
 		}
 
-		internal bool activeInHierarchy {
+		public bool activeInHierarchy {
 			get { return activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
