@@ -456,14 +456,14 @@ public class PlayerController : MonoBehaviour {
 			if (TypeGun == 4) {
 				AudioSourceShirik.clip = clipShirik;
 				AudioSourceShirik.Play ();
-				GameObject Shirik = Instantiate (DartPrefab, RayObject.transform.position, Quaternion.identity)as GameObject;
+				GameObject Dart = Instantiate (DartPrefab, RayObject.transform.position, Quaternion.identity)as GameObject;
 				// The dart is briefly parented to RayObject to set a fixed local offset and
 				// aim-aligned rotation, then unparented so it flies freely in world space.
-				Shirik.transform.SetParent (RayObject.transform);
-				Shirik.transform.localPosition = new Vector3 (-0.003199905f, 0.002799988f, -0.4401993f);
-				Shirik.transform.localRotation = Quaternion.Euler (0, 0, 0);
-				Shirik.transform.SetParent (null);
-				Shirik.GetComponent<Rigidbody> ().AddForce (Shirik.transform.forward * ForceShiriken);
+				Dart.transform.SetParent (RayObject.transform);
+				Dart.transform.localPosition = new Vector3 (-0.003199905f, 0.002799988f, -0.4401993f);
+				Dart.transform.localRotation = Quaternion.Euler (0, 0, 0);
+				Dart.transform.SetParent (null);
+				Dart.GetComponent<Rigidbody> ().AddForce (Dart.transform.forward * ForceShiriken);
 			}
 		}
 	}
@@ -476,17 +476,17 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Toggles the weapon picker panel; Vibb stops the second check from closing the panel just
+	/// Toggles the weapon picker panel; Opened stops the second check from closing the panel just
 	/// opened.
 	/// </summary>
 	public void VibOnOffGuns(){
 		if (Time.timeScale == 1) {
-			int Vibb = 0;
+			int Opened = 0;
 			if (!ImageGuns.activeSelf) {
 				ImageGuns.SetActive (true);
-				Vibb = 1;
+				Opened = 1;
 			}
-			if (Vibb == 0) {
+			if (Opened == 0) {
 				if (ImageGuns.activeSelf) {
 					ImageGuns.SetActive (false);
 				}
@@ -497,7 +497,7 @@ public class PlayerController : MonoBehaviour {
 	/// Hides every weapon model, then shows the chosen one. Values 1 and 4 show no model but still
 	/// set TypeGun.
 	/// </summary>
-	public void EnableGuns(int gunnn){
+	public void EnableGuns(int typeGun){
 
 		Catana.SetActive (false);
 		Gun.SetActive (false);
@@ -507,7 +507,7 @@ public class PlayerController : MonoBehaviour {
 
 
 		// 0 - пистолет 1-1 - синрюкен 2 - катана 3- лук 4 - дротик
-		if (gunnn == 0) {
+		if (typeGun == 0) {
 			
 			if (!Gun.activeSelf) {
 				Gun.SetActive (true);
@@ -515,23 +515,23 @@ public class PlayerController : MonoBehaviour {
 		}
 
 
-		if (gunnn == 2) {
+		if (typeGun == 2) {
 			
 			Catana.SetActive (true);
 
 
 		}
-		if (gunnn == 3) {
+		if (typeGun == 3) {
 			Bow.SetActive (true);
 
 		}
-		if (gunnn == 5) {
+		if (typeGun == 5) {
 			
 			M16.SetActive (true);
 		}
 
 		ShotFireStop ();
-		TypeGun = gunnn;
+		TypeGun = typeGun;
 		ImageGuns.SetActive (false);
 	}
 
