@@ -76,7 +76,7 @@ public class EnemyController : MonoBehaviour
                 else
                 {
                     // The enemy faces the player, then only the yaw is kept so it stays upright.
-                    transform.rotation = Quaternion.LookRotation(new Vector3(ObjectPlayer.transform.position.x, ObjectPlayer.transform.position.y, ObjectPlayer.transform.position.z) - new Vector3(transform.position.x, transform.position.y, transform.position.z));
+                    transform.rotation = Quaternion.LookRotation(ObjectPlayer.transform.position - transform.position);
                     transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
                     Walk = 0;
                     Fire = 1;

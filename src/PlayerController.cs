@@ -161,9 +161,7 @@ public class PlayerController : MonoBehaviour {
 
 				// One coin per kill, e.g. 20 kills adds 20 to the saved "Coins" total.
 				textRsult.text = "KILL -" + _Kills._Kills + "\nCOINS +" + _Kills._Kills;
-				int Coins = PlayerPrefs.GetInt ("Coins");
-				Coins += _Kills._Kills;
-				PlayerPrefs.SetInt ("Coins", Coins);
+				PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + _Kills._Kills);
 			}
 			MenuVin.SetActive (true);
 
@@ -202,9 +200,7 @@ public class PlayerController : MonoBehaviour {
 						if (!MenuVin.activeSelf) {
 							
 							textRsult.text = "KILL -" + _Kills._Kills + "\nCOINS +" + _Kills._Kills;
-							int Coins = PlayerPrefs.GetInt ("Coins");
-							Coins += _Kills._Kills;
-							PlayerPrefs.SetInt ("Coins", Coins);
+							PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") + _Kills._Kills);
 						}
 						MenuVin.SetActive (true);
 						Time.timeScale = 0;
@@ -233,10 +229,9 @@ public class PlayerController : MonoBehaviour {
 
 			if (Time.timeScale == 1) {
 				Quaternion targetOrientation = Quaternion.Euler (targetDirection);
-				Quaternion targetCharacterOrientation = Quaternion.Euler (targetCharacterDirection);
 				// The joystick knob offset in UI units serves as the per-frame look delta; a
 				// centred knob gives zero.
-				Vector2 mouseDelta = new Vector2 (ImageJoyLeft.GetComponent<RectTransform> ().anchoredPosition.x, ImageJoyLeft.GetComponent<RectTransform> ().anchoredPosition.y);
+				Vector2 mouseDelta = ImageJoyLeft.GetComponent<RectTransform> ().anchoredPosition;
 				Vector2 rawFrameDelta = Vector2.Scale (mouseDelta, new Vector2 (sensitivity.x * smoothing.x, sensitivity.y * smoothing.y));
 				// Only the vertical axis is smoothed here; horizontal turn is applied directly to
 				// the body below.
@@ -327,9 +322,9 @@ public class PlayerController : MonoBehaviour {
 					// Places TolkNap at the hit point facing the shooter and parents it to the
 					// struck part so it moves with the body.
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk = hit.transform.gameObject;
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = new Vector3 (hit.point.x, hit.point.y, hit.point.z);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = hit.point;
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.rotation = Quaternion.LookRotation (RayObject.transform.position - hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk.transform.position);
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform.gameObject.transform);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform);
 					if (TypeGun == 0) {
 						hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.HP -= 30;
 							
@@ -346,9 +341,9 @@ public class PlayerController : MonoBehaviour {
 					Instantiate(BloodPrefab,hit.point,Quaternion.identity);
 
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk = hit.transform.gameObject;
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = new Vector3 (hit.point.x, hit.point.y, hit.point.z);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = hit.point;
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.rotation = Quaternion.LookRotation (RayObject.transform.position - hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk.transform.position);
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform.gameObject.transform);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform);
 					if (TypeGun == 0) {
 						hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.HP -= 30;
 
@@ -366,9 +361,9 @@ public class PlayerController : MonoBehaviour {
 
 
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk = hit.transform.gameObject;
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = new Vector3 (hit.point.x, hit.point.y, hit.point.z);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = hit.point;
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.rotation = Quaternion.LookRotation (RayObject.transform.position - hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk.transform.position);
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform.gameObject.transform);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform);
 					if (TypeGun == 0) {
 						hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.HP -= 40;
 
@@ -386,9 +381,9 @@ public class PlayerController : MonoBehaviour {
 
 
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk = hit.transform.gameObject;
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = new Vector3 (hit.point.x, hit.point.y, hit.point.z);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.position = hit.point;
 					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.rotation = Quaternion.LookRotation (RayObject.transform.position - hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.ObjectTolk.transform.position);
-					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform.gameObject.transform);
+					hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.TolkNap.transform.SetParent (hit.transform);
 					if (TypeGun == 0) {
 						hit.transform.gameObject.GetComponent<PosredEnemyContrl> ()._EnemyController.HP -= 100;
 
@@ -434,7 +429,7 @@ public class PlayerController : MonoBehaviour {
 				AudioSourceShirik.Play ();
 				// Thrown stars spawn at the aim origin and are pushed along the aim direction with
 				// ForceShiriken.
-				GameObject Shirik = Instantiate (ShirikenPrefab, RayObject.transform.position, Quaternion.identity)as GameObject;
+				GameObject Shirik = Instantiate (ShirikenPrefab, RayObject.transform.position, Quaternion.identity);
 					Shirik.GetComponent<Rigidbody> ().AddForce (RayObject.transform.forward * ForceShiriken);
 			}
 				if (TypeGun == 2) {
@@ -456,12 +451,12 @@ public class PlayerController : MonoBehaviour {
 			if (TypeGun == 4) {
 				AudioSourceShirik.clip = clipShirik;
 				AudioSourceShirik.Play ();
-				GameObject Dart = Instantiate (DartPrefab, RayObject.transform.position, Quaternion.identity)as GameObject;
+				GameObject Dart = Instantiate (DartPrefab, RayObject.transform.position, Quaternion.identity);
 				// The dart is briefly parented to RayObject to set a fixed local offset and
 				// aim-aligned rotation, then unparented so it flies freely in world space.
 				Dart.transform.SetParent (RayObject.transform);
 				Dart.transform.localPosition = new Vector3 (-0.003199905f, 0.002799988f, -0.4401993f);
-				Dart.transform.localRotation = Quaternion.Euler (0, 0, 0);
+				Dart.transform.localRotation = Quaternion.identity;
 				Dart.transform.SetParent (null);
 				Dart.GetComponent<Rigidbody> ().AddForce (Dart.transform.forward * ForceShiriken);
 			}

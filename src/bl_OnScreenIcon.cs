@@ -27,10 +27,10 @@ public class bl_OnScreenIcon : MonoBehaviour
 		Vector3 position = Camera.main.WorldToViewportPoint(target);  
 		// Viewport y is flipped because GUI coordinates grow downwards; e.g. y 0.25 on a 800-pixel
 		// canvas gives 600.
-		Vector2 result = new Vector2((((float)position.x * m_canvas.pixelRect.width)), (m_canvas.pixelRect.height * 1) - (((float)position.y * m_canvas.pixelRect.height)));
+		Vector2 result = new Vector2(position.x * m_canvas.pixelRect.width, m_canvas.pixelRect.height - position.y * m_canvas.pixelRect.height);
 		float clampOffset = 12f;
-		result.x = Mathf.Clamp(result.x, (clampOffset), m_canvas.pixelRect.width - (clampOffset));
-		result.y = Mathf.Clamp(result.y, (clampOffset), m_canvas.pixelRect.height - (clampOffset));
+		result.x = Mathf.Clamp(result.x, clampOffset, m_canvas.pixelRect.width - clampOffset);
+		result.y = Mathf.Clamp(result.y, clampOffset, m_canvas.pixelRect.height - clampOffset);
 		if (!useUgui)
 		{
 			GUI.color = m_color;
