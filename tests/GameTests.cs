@@ -60,7 +60,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void joysticks_walk_turn_and_pitch () {
+	public void Joysticks_walk_turn_and_pitch () {
 		Run ("unlock", "look 0 1", "wait 1", "look 0 0", "wait 0.5");
 		Assert.InRange (P._MainCamera.transform.forward.y, 0.99f, 1);
 		Run ("look 1 0", "wait 1", "look 0 0");
@@ -71,7 +71,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void picker_opens_closes_and_shows_the_chosen_model () {
+	public void Picker_opens_closes_and_shows_the_chosen_model () {
 		Run ("guns");
 		Assert.True (P.ImageGuns.activeSelf);
 		Run ("guns");
@@ -86,7 +86,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void pistol_hits_the_part_aimed_at () {
+	public void Pistol_hits_the_part_aimed_at () {
 		Aim (3);
 		Run ("fire");
 		Assert.True (P.AnimationPistol.isPlaying);
@@ -101,7 +101,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void rifle_fires_every_tenth_of_a_second_while_held () {
+	public void Rifle_fires_every_tenth_of_a_second_while_held () {
 		Aim (0);
 		Run ("gun 5", "fire");
 		Assert.Equal (90, Target.HP);
@@ -113,7 +113,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void star_hits_the_first_part_or_goes_after_five_seconds () {
+	public void Star_hits_the_first_part_or_goes_after_five_seconds () {
 		Aim (2);
 		Run ("gun 1", "fire");
 		Assert.Equal (1, Flying);
@@ -127,7 +127,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void katana_swing_cuts_the_parts_it_sweeps () {
+	public void Katana_swing_cuts_the_parts_it_sweeps () {
 		Run ("gun 2");
 		Target.transform.position = new Vector3 (0, 0, 2.2f);
 		Run ("wait 0.1");
@@ -137,7 +137,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void bow_shoots_and_reloads_once_the_clip_ends () {
+	public void Bow_shoots_and_reloads_once_the_clip_ends () {
 		Run ("gun 3");
 		Aim (2);
 		GameObject first = P._Bow.FireStrelObject;
@@ -153,7 +153,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void dart_leaves_its_offset_and_hits_like_an_arrow () {
+	public void Dart_leaves_its_offset_and_hits_like_an_arrow () {
 		Aim (1);
 		Run ("gun 4", "fire");
 		Transform dart = Host.objects.Single (o => o.GetComponent<Strela> ()).transform;
@@ -164,7 +164,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void jump_rises_lands_and_waits_two_seconds () {
+	public void Jump_rises_lands_and_waits_two_seconds () {
 		Run ("jump", "wait 0.3");
 		Assert.True (P.transform.position.y > 1.8f);
 		Run ("wait 1");
@@ -176,7 +176,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void lock_on_follows_a_living_enemy_until_released_or_dead () {
+	public void Lock_on_follows_a_living_enemy_until_released_or_dead () {
 		Assert.Equal (1, P.AutoNavodka);
 		Target.transform.position = new Vector3 (2, 0, 20);
 		Run ("wait 0.05");
@@ -198,7 +198,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void enemy_idles_then_chases_faces_and_fires () {
+	public void Enemy_idles_then_chases_faces_and_fires () {
 		Run ("wait 1");
 		Assert.Equal (0, Target.GoNavMesh);
 		Assert.Equal (20, Target.transform.position.z, 3);
@@ -218,7 +218,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void enemy_falls_once_when_its_hp_runs_out () {
+	public void Enemy_falls_once_when_its_hp_runs_out () {
 		Aim (3);
 		Run ("fire");
 		Assert.False (Target._AnimatorEnemy.enabled);
@@ -235,7 +235,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void kill_label_reads_the_count () {
+	public void Kill_label_reads_the_count () {
 		game.level.enemies [0].HP = 0;
 		game.level.enemies [1].HP = 0;
 		Run ("wait 0.05");
@@ -243,7 +243,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void death_shows_the_results_after_the_overlay_and_stops_time () {
+	public void Death_shows_the_results_after_the_overlay_and_stops_time () {
 		Target.HP = 0;
 		P.HP = -7;
 		Run ("wait 0.02");
@@ -257,7 +257,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void twenty_kills_win () {
+	public void Twenty_kills_win () {
 		KillAll ();
 		Run ("wait 0.05");
 		Assert.True (P.MenuVin.activeSelf);
@@ -266,13 +266,13 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void death_zone_drops_hp_to_zero () {
+	public void Death_zone_drops_hp_to_zero () {
 		Run ("move 0 -1", "wait 1.5");
 		Assert.Equal (0, P.HP);
 	}
 
 	[Fact]
-	public void pause_menu_pauses_resumes_and_loads_scenes () {
+	public void Pause_menu_pauses_resumes_and_loads_scenes () {
 		Run ("menu 0");
 		Assert.True (game.level.pause.Menu.activeSelf);
 		Assert.Equal (0, Time.timeScale);
@@ -294,7 +294,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void muzzle_flash_goes_out () {
+	public void Muzzle_flash_goes_out () {
 		Run ("fire");
 		Assert.True (P.MusFlashPist1.enabled);
 		Run ("wait 0.1");
@@ -302,7 +302,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void blood_decal_goes_after_its_time () {
+	public void Blood_decal_goes_after_its_time () {
 		Run ("fire");
 		Assert.Single (Host.objects, o => o.GetComponent<DestroyBlood> ());
 		Run ("wait 5");
@@ -310,7 +310,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void mouse_look_turns_camera_and_body_smoothed_and_clamped () {
+	public void Mouse_look_turns_camera_and_body_smoothed_and_clamped () {
 		GameObject body = new GameObject ("Body");
 		GameObject eye = new GameObject ("Eye");
 		eye.transform.SetParent (body.transform);
@@ -330,7 +330,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void icon_is_drawn_over_the_enemy_and_not_behind () {
+	public void Icon_is_drawn_over_the_enemy_and_not_behind () {
 		bl_OnScreenIcon icon = Target.GetComponent<bl_OnScreenIcon> ();
 		Rect at = Host.drawn.Single (d => d.Item2 == icon.m_icon).Item1;
 		Assert.Equal (392, at.x, 1);
@@ -354,7 +354,7 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
-	public void the_win_asks_once_for_a_rewarded_video_that_is_not_served () {
+	public void The_win_asks_once_for_a_rewarded_video_that_is_not_served () {
 		KillAll ();
 		Run ("wait 1");
 		Assert.Equal (1, Adverts);
