@@ -397,9 +397,11 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void Enemy_closes_in_while_its_aim_is_blocked_down_to_about_three () {
 		Run ("move 0 1", "wait 1.6", "move 0 0", "wait 3");
+		// The wall ends short of where the enemy's aim ray starts at any stop just above 3, so the
+		// ray, which misses a collider it starts inside, meets the wall there too.
 		GameObject wall = new GameObject ("Wall");
-		wall.AddComponent<SphereCollider> ().radius = 0.65f;
-		wall.transform.position = P.transform.position + new Vector3 (0, 0.6f, 1.75f);
+		wall.AddComponent<SphereCollider> ().radius = 0.5f;
+		wall.transform.position = P.transform.position + new Vector3 (0, 0.6f, 1.6f);
 		Run ("wait 5");
 		Assert.InRange (Target.DistanceStop, 2, 3);
 		Assert.InRange (Vector3.Distance (Target.transform.position, P.transform.position), 0, 3);
